@@ -32,9 +32,9 @@ class MainClass
     	}
     }
 
-    private static Assembly Resolve(object a, ResolveEventArgs b)
+    private static Assembly Resolve(object sender, ResolveEventArgs args)
     {
-       	String name = b.Name;
+       	String name = args.Name;
 		if (!list.ContainsKey(name))
 		{
 			// Marking the name before loading stops a recursive resolve for the same name from
