@@ -69,13 +69,12 @@ class MainClass
 		manager.LoadAsStandard(list[@"Produire.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], @"Produire.WinControl.dll");
 		manager.LoadAsStandard(list[@"utopiat.Control, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], @"utopiat.Control.dll");
 		manager.LoadAsStandard(list[@"Produire.PGraphics, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], @"Produire.PGraphics.dll");
-		Assembly ass = Assembly.GetEntryAssembly();
 		// Must be set before the engine is constructed below.
 		ScriptEngine.SetMessageNotifierName(@"Produire.CoreLibrary.WinFormMessageNotifier, Produire.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11");
         se = new ScriptEngine();
         se.ApplicationArguments = args;
         se.SetInvokeControl();
-        se.Run(SourceUnit.Load(ass, "LRC2EXO_2_4_light",new string[] { "LRC2EXO_2_4_light.rdrx" }), manager);
+        se.Run(SourceUnit.Load(Assembly.GetEntryAssembly(), "LRC2EXO_2_4_light",new string[] { "LRC2EXO_2_4_light.rdrx" }), manager);
     }
 	[STAThread]
 	public static void Main(string[] a)
