@@ -77,11 +77,10 @@ class MainClass
         se.Run(SourceUnit.Load(Assembly.GetEntryAssembly(), "LRC2EXO_2_4_light",new string[] { "LRC2EXO_2_4_light.rdrx" }), manager);
     }
 	[STAThread]
-	public static void Main(string[] a)
+	public static void Main(string[] args)
 	{
 		Application.EnableVisualStyles();
         Application.SetCompatibleTextRenderingDefault(false);
-		MainClass mc = new MainClass();
-		mc.RunCode(a);
+		new MainClass().RunCode(args);
 	}
 }
